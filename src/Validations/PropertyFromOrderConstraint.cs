@@ -1,0 +1,36 @@
+namespace GarroTix.ProceedsTracking.Client.Validations
+{
+    using System;
+    using System.ComponentModel;
+    using ClientModel.Validations;
+
+    /// <summary>
+    /// Determine if the current property's record came from an order
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    internal class PropertyFromOrderConstraint : ValidationAttribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PropertyFromOrderConstraint"/> class.
+        /// </summary>
+        public PropertyFromOrderConstraint()
+            : base(ClientModel.ValidationLocale.Both, ClientModel.Validations.ValidationContext.Both)
+        {
+        }
+
+        /// <summary>
+        /// Determine if property can be edited
+        /// </summary>
+        /// <param name="context">Context of type description</param>
+        /// <param name="reason">Reason why can't be modified</param>
+        /// <returns>True if the property can be edited</returns>
+        protected override bool OnCanWrite(ITypeDescriptorContext context, out string reason)
+        {
+            reason = null;
+            var property = (Property)context.Instance;
+
+            // Orders will set the fields on valid updates.
+            return !(property._parentRecord.OrderID.HasValue);
+        }
+    }
+}
