@@ -22,7 +22,7 @@ namespace GarroTix.ProceedsTracking.Client
 	/// A seller on a proceeds record. It is serialized with its parent Record, and the parent's
 	/// SellerID and tags decide which fields can be reset.
 	/// </summary>
-	[DataContract(Namespace = Constants.XmlNamespace)]
+	[DataContract(Namespace = Constants.ProceedTrackingNamespaceV1)]
 	class Payee : DomainObject, IPayee, ICanReset
 	{
 		[DataMember(Name = "ParentRecord")]

@@ -23,7 +23,7 @@ namespace GarroTix.ProceedsTracking.Client
 	/// Property details on a proceeds record. Domestic fields (City, State, Zip) and ForeignAddress
 	/// are mutually exclusive, and IsForeign keeps that rule.
 	/// </summary>
-	[DataContract(Namespace = Constants.XmlNamespace)]
+	[DataContract(Namespace = Constants.ProceedTrackingNamespaceV1)]
 	class Property : DomainObject, IProperty, ICanReset
 	{
 		[DataMember(Name = "ParentRecord")]
