@@ -1,4 +1,5 @@
 using System;
+using GarroTix.ClientModel;
 using GarroTix.Select.Client;
 using GarroTix.Select.Client.Profiles;
 using GarroTix.Select.Client.Security;
@@ -45,6 +46,28 @@ namespace GarroTix.ProceedsTracking.Client.Tests
         public Record NewRecord()
         {
             return new Record(Manager);
+        }
+
+        /// <summary>
+        /// A new record that passes every check and raises no IRS warning.
+        /// </summary>
+        public Record NewCompleteRecord(string orderNumber = "ORD-1", int year = 2024)
+        {
+            Record record = NewRecord();
+            record.OrderNumber = orderNumber;
+            record.SettlementDate = new Date(year, 3, 15);
+            record.SalePrice = 250000m;
+            record.BuyersPartOfTax = 1200.50m;
+            record.HasCopyBeenGivenToSeller = true;
+            record.IsSolicitationSigned = true;
+            record.Payee.Name = "Doe, John";
+            record.Payee.TIN = "123-45-6789";
+            record.Address.Address = "1 Main St";
+            record.Address.City = "Springfield";
+            record.Address.State = "IL";
+            record.Address.Zip = "62701";
+            record.Address.LegalDescription = "Lot 1 Block 2";
+            return record;
         }
     }
 }
