@@ -271,7 +271,7 @@ namespace GarroTix.ClientModel.Linq
                 new WhereCollector(_root, criteria).Visit(expression);
                 IQueryable<T> items = _invoker.Invoke(criteria).ToList().AsQueryable();
                 Expression local = new RootReplacer(_root, Expression.Constant(items)).Visit(expression);
-                return items.Provider.Execute(local);
+                return typeof(IQueryable).IsAssignableFrom(expression.Type) ? items.Provider.CreateQuery(local) : items.Provider.Execute(local);
             }
         }
 
