@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.IO;
+using System.Text;
+using System.Threading;
 using GarroTix.ClientModel;
 using GarroTix.ClientModel.Linq;
 using GarroTix.Select.Client;
@@ -70,6 +73,38 @@ namespace GarroTix.ProceedsTracking.Client.Tests
                     return found;
                 }
             }));
+        }
+
+        /// <summary>
+        /// The sequence CreateIRSTaxFile runs: begin, poll, download in chunks, end.
+        /// </summary>
+        public IRSTaxFileCreationStatus CreateTaxFile(string taxID, int taxYear, bool correctedReturnsOnly, bool includeZeroProceeds, out string file, List<int> chunks = null)
+        {
+            using (ProceedsManagerServiceClient proxy = Proxy())
+            {
+                Guid taskID = proxy.BeginCreateIRSTaxFile("AB123", taxID, taxYear, true, false, correctedReturnsOnly, includeZeroProceeds);
+                IRSTaxFileCreationStatus status;
+                while ((status = proxy.QueryCreateIRSTaxFileCreationStatus(taskID)) == IRSTaxFileCreationStatus.InProgress)
+                    Thread.Sleep(20);
+
+                MemoryStream stream = new MemoryStream();
+                if (status == IRSTaxFileCreationStatus.Success || status == IRSTaxFileCreationStatus.RecordExceptionFound)
+                {
+                    int startByte = 0;
+                    byte[] bytes;
+                    while ((bytes = proxy.GetIRSTaxFile(taskID, startByte)) != null)
+                    {
+                        if (chunks != null)
+                            chunks.Add(bytes.Length);
+                        stream.Write(bytes, 0, bytes.Length);
+                        startByte += bytes.Length;
+                    }
+                }
+
+                proxy.EndCreateIRSTaxFile(taskID);
+                file = Encoding.UTF8.GetString(stream.ToArray());
+                return status;
+            }
         }
 
         public void Dispose()
