@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using GarroTix.ClientModel;
-using GarroTix.ClientModel.Linq;
 using GarroTix.Select.Client.Profiles;
 using Xunit;
 

@@ -121,10 +121,6 @@ namespace GarroTix.ClientModel
 
         public int Year { get { return _year; } }
 
-        public int Month { get { return _month; } }
-
-        public int Day { get { return _day; } }
-
         public int CompareTo(Date other)
         {
             return (_year * 10000 + _month * 100 + _day).CompareTo(other._year * 10000 + other._month * 100 + other._day);

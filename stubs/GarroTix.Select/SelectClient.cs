@@ -55,10 +55,6 @@ namespace GarroTix.Select.Client
             _id = id;
         }
 
-        public Guid TypeID { get { return _typeID; } }
-
-        public Guid ID { get { return _id; } }
-
         public bool Equals(ObjectIdentifier other)
         {
             return _typeID == other._typeID && _id == other._id;
@@ -156,14 +152,11 @@ namespace GarroTix.Select.Client.Profiles
         IProfile GetProfile(Guid id);
     }
 
+    /// <summary>
+    /// Identifies a profile in query sources.
+    /// </summary>
     public struct ProfileIdentifier
     {
-        public ProfileIdentifier(Guid id)
-        {
-            ID = id;
-        }
-
-        public Guid ID { get; private set; }
     }
 
     public class Profile : IProfile
