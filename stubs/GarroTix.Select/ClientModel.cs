@@ -35,20 +35,21 @@ namespace GarroTix.ClientModel
         {
             List<string> messages = new List<string>();
             HashSet<DomainObject> visited = new HashSet<DomainObject>();
-            Stack<DomainObject> pending = new Stack<DomainObject>(objects.Reverse());
-            while (pending.Count > 0)
+            Action<DomainObject> validate = null;
+            validate = current =>
             {
-                DomainObject current = pending.Pop();
                 if (!visited.Add(current))
-                    continue;
+                    return;
                 foreach (PropertyDescriptor descriptor in TypeDescriptor.GetProperties(current))
                 {
                     foreach (ValidationAttribute attribute in descriptor.Attributes.OfType<ValidationAttribute>())
                         messages.AddRange(attribute.Validate(current, descriptor));
                 }
-                foreach (DomainObject child in current.Children().Reverse())
-                    pending.Push(child);
-            }
+                foreach (DomainObject child in current.Children())
+                    validate(child);
+            };
+            foreach (DomainObject item in objects)
+                validate(item);
 
             if (messages.Count > 0)
                 throw new System.ComponentModel.DataAnnotations.ValidationException(string.Join(Environment.NewLine, messages));
