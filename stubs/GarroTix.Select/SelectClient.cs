@@ -500,27 +500,17 @@ namespace GarroTix.Select.Client.Queries
 
 namespace GarroTix.Select.Client.Validations
 {
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Text.RegularExpressions;
-    using GarroTix.ClientModel;
     using GarroTix.ClientModel.Validations;
 
     /// <summary>
     /// An SSN (999-99-9999) or a TIN (99-9999999); an empty value passes.
     /// </summary>
-    public sealed class TaxIDValidationAttribute : ValidationAttribute
+    public sealed class TaxIDValidationAttribute : PatternMatchAttribute
     {
         public TaxIDValidationAttribute()
-            : base(ValidationLocale.Both, ValidationContext.Save)
+            : base(@"^(\d{3}-\d{2}-\d{4}|\d{2}-\d{7})$")
         {
-        }
-
-        protected override IEnumerable<string> OnValidate(ITypeDescriptorContext context)
-        {
-            string value = (string)GetValue(context);
-            if (!string.IsNullOrEmpty(value) && !Regex.IsMatch(value, @"^(\d{3}-\d{2}-\d{4}|\d{2}-\d{7})$"))
-                yield return Message ?? "The tax ID must be an SSN (999-99-9999) or a TIN (99-9999999).";
+            Message = "The tax ID must be an SSN (999-99-9999) or a TIN (99-9999999).";
         }
     }
 }

@@ -154,7 +154,7 @@ namespace GarroTix.ClientModel.Validations
     /// <summary>
     /// The value must match the pattern; an empty value passes.
     /// </summary>
-    public sealed class PatternMatchAttribute : ValidationAttribute
+    public class PatternMatchAttribute : ValidationAttribute
     {
         private readonly string _pattern;
 
