@@ -33,13 +33,11 @@ namespace GarroTix.ClientModel.Validations
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
     public abstract class ValidationAttribute : Attribute
     {
-        private readonly ValidationLocale _locale;
-        private readonly ValidationContext _context;
-
+        /// <summary>
+        /// Where and when the rule applies; the stand-in runs every rule wherever it is asked to.
+        /// </summary>
         protected ValidationAttribute(ValidationLocale locale, ValidationContext context)
         {
-            _locale = locale;
-            _context = context;
         }
 
         public string Message { get; set; }
