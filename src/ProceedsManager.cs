@@ -202,64 +202,71 @@ namespace GarroTix.ProceedsTracking.Client
             {
                 var taskID = proxy.BeginCreateIRSTaxFile(TCC, taxID, taxYear, isTestFile, isReplacement, correctedReturnsOnly, includeZeroProceeds);
 
-                // Report progress after tax file creation has started
-                if (progress != null) progress(1);
-
-                var counter = 0;
-                var sleepcount = 0;
-
-                // Generating files can take a long time so we have to keep checking
-                // until it is complete, or we run out of patience.
-                while ((createStatus = proxy.QueryCreateIRSTaxFileCreationStatus(taskID)) == IRSTaxFileCreationStatus.InProgress)
+                try
                 {
-                    // Cumulative wait before the timeout check: 1 s, then 11 s after 3 checks, 51
-                    // s after 7 checks, then 20 s per check until more than 600 s have passed.
-                    // That works out to about 37 checks.
-                    var sleepTime = 0;
-                    counter++;
+                    // Report progress after tax file creation has started
+                    if (progress != null) progress(1);
 
-                    // On the first check sleep for 1 second, then for 5 seconds for 2 more
-                    // checks, then sleep for 10 seconds for 4 checks, and after that sleep
-                    // 20 seconds per check until 10 minutes have passed.
-                    if (counter < 2)
-                        Thread.Sleep(sleepTime = 1000);
-                    else if (counter < 4)
-                        Thread.Sleep(sleepTime = 5000);
-                    else if (counter < 8)
-                        Thread.Sleep(sleepTime = 10000);
-                    else
-                        Thread.Sleep(sleepTime = 20000);
+                    var counter = 0;
+                    var sleepcount = 0;
 
-                    // The progress callback receives the number of seconds just slept. The value 1
-                    // signals that creation has started, and -1 signals that it has finished.
-                    if (progress != null) progress(sleepTime/1000);
-
-                    sleepcount += sleepTime;
-                    // A timeout stops only the client-side wait. The server task is still ended
-                    // below, and no file bytes are read.
-                    if (sleepcount > 600000) { createStatus = IRSTaxFileCreationStatus.OperationTimedOut; break; }
-                }
-
-                // Get the file chunks as long as we have one or more bytes
-                if ((createStatus == IRSTaxFileCreationStatus.Success) || (createStatus == IRSTaxFileCreationStatus.RecordExceptionFound))
-                {
-                    // Chunks are requested by byte offset. For example, two 4096-byte chunks move
-                    // startByte from 0 to 4096 and then to 8192, and a null chunk ends the
-                    // download.
-                    var startByte = 0;
-                    byte[] bytes = null;
-                    while ((bytes = proxy.GetIRSTaxFile(taskID, startByte)) != null)
+                    // Generating files can take a long time so we have to keep checking
+                    // until it is complete, or we run out of patience.
+                    while ((createStatus = proxy.QueryCreateIRSTaxFileCreationStatus(taskID)) == IRSTaxFileCreationStatus.InProgress)
                     {
-                        file.Write(bytes, 0, bytes.Count());
-                        startByte += bytes.Count();
-                    }
-                }
+                        // Cumulative wait before the timeout check: 1 s, then 11 s after 3 checks, 51
+                        // s after 7 checks, then 20 s per check until more than 600 s have passed.
+                        // That works out to about 37 checks.
+                        var sleepTime = 0;
+                        counter++;
 
-                // Done with generating.  This will clean up on the server side.
-                if (progress != null) progress(-1);
-                // This runs on every path through the using block, including timeouts and failure
-                // statuses, so the server releases the task's resources.
-                proxy.EndCreateIRSTaxFile(taskID);
+                        // On the first check sleep for 1 second, then for 5 seconds for 2 more
+                        // checks, then sleep for 10 seconds for 4 checks, and after that sleep
+                        // 20 seconds per check until 10 minutes have passed.
+                        if (counter < 2)
+                            Thread.Sleep(sleepTime = 1000);
+                        else if (counter < 4)
+                            Thread.Sleep(sleepTime = 5000);
+                        else if (counter < 8)
+                            Thread.Sleep(sleepTime = 10000);
+                        else
+                            Thread.Sleep(sleepTime = 20000);
+
+                        // The progress callback receives the number of seconds just slept. The value 1
+                        // signals that creation has started, and -1 signals that it has finished.
+                        if (progress != null) progress(sleepTime/1000);
+
+                        sleepcount += sleepTime;
+                        // A timeout stops only the client-side wait. The server task is still ended
+                        // below, and no file bytes are read.
+                        if (sleepcount > 600000) { createStatus = IRSTaxFileCreationStatus.OperationTimedOut; break; }
+                    }
+
+                    // Get the file chunks as long as we have one or more bytes
+                    if ((createStatus == IRSTaxFileCreationStatus.Success) || (createStatus == IRSTaxFileCreationStatus.RecordExceptionFound))
+                    {
+                        // Chunks are requested by byte offset. For example, two 4096-byte chunks move
+                        // startByte from 0 to 4096 and then to 8192, and a null chunk ends the
+                        // download.
+                        var startByte = 0;
+                        byte[] bytes = null;
+                        while ((bytes = proxy.GetIRSTaxFile(taskID, startByte)) != null)
+                        {
+                            file.Write(bytes, 0, bytes.Count());
+                            startByte += bytes.Count();
+                        }
+                    }
+
+                    // Done with generating.  This will clean up on the server side.
+                    if (progress != null) progress(-1);
+                }
+                finally
+                {
+                    // This runs on every path through the using block, including timeouts, failure
+                    // statuses and faults from polling or downloading, so the server releases the
+                    // task's resources.
+                    proxy.EndCreateIRSTaxFile(taskID);
+                }
             }
 
             return createStatus;

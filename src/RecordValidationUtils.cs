@@ -282,7 +282,7 @@ namespace GarroTix.ProceedsTracking.Client
                                 if ((decimal)property["SalesPrice"] == decimal.Zero && (decimal)order["SalesContract"]["SalesPrice"] > decimal.Zero && !(bool)order["IRS1099s"]["IsExcluded"])
                                 {
                                     var warningMessage = string.Format("1099-S Proceeds for {0} for Property {1} is blank.  {2}", ctr["Name"], property["Position"], Resources.ProceedsValidationMessage);
-                                    warnings.Add(new RecordValidationWarning(ctr["Proceeds"], "AmountOfProceeds", warningMessage));
+                                    warnings.Add(new RecordValidationWarning(seller, "AmountOfProceeds", warningMessage));
                                 }
                             }
 
