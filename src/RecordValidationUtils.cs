@@ -53,9 +53,9 @@ namespace GarroTix.ProceedsTracking.Client
                 {
                     bool missingFieldFound = false;
                     // The flag is tested as a bit mask, so other bits in BuyerSellerType do not
-                    // matter. For example, 16 and 17 both count, and 8 does not. Despite the
-                    // local's name, a set bit routes the seller to the per-individual SSN checks.
-                    bool isNonPerson = (((int)seller["BuyerSellerType"]) & IndividualsBuyerSellerType) == IndividualsBuyerSellerType;
+                    // matter. For example, 16 and 17 both count, and 8 does not. A set bit routes
+                    // the seller to the per-individual SSN checks.
+                    bool isIndividuals = (((int)seller["BuyerSellerType"]) & IndividualsBuyerSellerType) == IndividualsBuyerSellerType;
                     var missingFieldNames = new List<string>();
                     // This cast and the casts below index the seller without null checks. A
                     // missing Proceeds or ForwardingAddress entry, or a null flag, throws here
@@ -68,7 +68,7 @@ namespace GarroTix.ProceedsTracking.Client
                             missingFieldFound = true;
                         }
 
-                        if (!isNonPerson)
+                        if (!isIndividuals)
                         {
                             if (string.IsNullOrEmpty(seller["TaxID"]))
                             {
@@ -196,26 +196,26 @@ namespace GarroTix.ProceedsTracking.Client
             {
                 foreach (IOrderItem property in properties)
                 {
-                    IOrderItem query = property["CSS1099S"];
+                    IOrderItem css1099S = property["CSS1099S"];
                     // The sellers collection is cast element by element, so any entry that is not
                     // an IOrderItem throws InvalidCastException.
-                    foreach (IOrderItem seller in ((System.Collections.IEnumerable)query["SellersPropertyProceeds"]).Cast<IOrderItem>())
+                    foreach (IOrderItem seller in ((System.Collections.IEnumerable)css1099S["SellersPropertyProceeds"]).Cast<IOrderItem>())
                     {
-                        IOrderItem ctr = seller["Contact"];
+                        IOrderItem contact = seller["Contact"];
                         bool missingFieldFound = false;
-                        bool isNonPerson = (((int)ctr["BuyerSellerType"]) & IndividualsBuyerSellerType) == IndividualsBuyerSellerType;
+                        bool isIndividuals = (((int)contact["BuyerSellerType"]) & IndividualsBuyerSellerType) == IndividualsBuyerSellerType;
                         var missingFieldNames = new List<string>();
                         if (!(bool)seller["Is1099Exempt"])
                         {
-                            if (string.IsNullOrEmpty(ctr["Name"]))
+                            if (string.IsNullOrEmpty(contact["Name"]))
                             {
                                 missingFieldNames.Add("Name");
                                 missingFieldFound = true;
                             }
 
-                            if (!isNonPerson)
+                            if (!isIndividuals)
                             {
-                                if (string.IsNullOrEmpty(ctr["TaxID"]))
+                                if (string.IsNullOrEmpty(contact["TaxID"]))
                                 {
                                     missingFieldNames.Add("Tax ID/SSN");
                                     missingFieldFound = true;
@@ -223,45 +223,45 @@ namespace GarroTix.ProceedsTracking.Client
                             }
                             else
                             {
-                                if (ctr["Individual1"] != null && string.IsNullOrEmpty(ctr["Individual1"]["SSN"]))
+                                if (contact["Individual1"] != null && string.IsNullOrEmpty(contact["Individual1"]["SSN"]))
                                 {
                                     missingFieldNames.Add("Tax ID/SSN");
                                     missingFieldFound = true;
                                 }
-                                if (ctr["Individual2"] != null && string.IsNullOrEmpty(ctr["Individual2"]["Name"]) && !string.IsNullOrEmpty(ctr["Individual2"]["SSN"]))
+                                if (contact["Individual2"] != null && string.IsNullOrEmpty(contact["Individual2"]["Name"]) && !string.IsNullOrEmpty(contact["Individual2"]["SSN"]))
                                 {
                                     missingFieldNames.Add("Name");
                                     missingFieldFound = true;
                                 }
                             }
 
-                            if (string.IsNullOrEmpty(ctr["ForwardingAddress"]["Address"]["Address1Address2"]))
+                            if (string.IsNullOrEmpty(contact["ForwardingAddress"]["Address"]["Address1Address2"]))
                             {
                                 missingFieldNames.Add("forwarding street address");
                                 missingFieldFound = true;
                             }
 
-                            if (!(bool)ctr["ForwardingAddress"]["Address"]["UseForeignAddress"])
+                            if (!(bool)contact["ForwardingAddress"]["Address"]["UseForeignAddress"])
                             {
-                                if (string.IsNullOrEmpty(ctr["ForwardingAddress"]["Address"]["City"]))
+                                if (string.IsNullOrEmpty(contact["ForwardingAddress"]["Address"]["City"]))
                                 {
                                     missingFieldNames.Add("forwarding city");
                                     missingFieldFound = true;
                                 }
 
-                                if (!EnumerationExtensions.HasValue((IState)ctr["ForwardingAddress"]["Address"]["State"]))
+                                if (!EnumerationExtensions.HasValue((IState)contact["ForwardingAddress"]["Address"]["State"]))
                                 {
                                     missingFieldNames.Add("forwarding state");
                                     missingFieldFound = true;
                                 }
 
-                                if (string.IsNullOrEmpty(ctr["ForwardingAddress"]["Address"]["Zip"]))
+                                if (string.IsNullOrEmpty(contact["ForwardingAddress"]["Address"]["Zip"]))
                                 {
                                     missingFieldNames.Add("forwarding zip code");
                                     missingFieldFound = true;
                                 }
                             }
-                            else if (string.IsNullOrEmpty(ctr["ForwardingAddress"]["Address"]["ForeignAddress"]))
+                            else if (string.IsNullOrEmpty(contact["ForwardingAddress"]["Address"]["ForeignAddress"]))
                             {
                                 missingFieldNames.Add("foreign address");
                                 missingFieldFound = true;
@@ -281,7 +281,7 @@ namespace GarroTix.ProceedsTracking.Client
                                 // Only warn if the property has no sales price while the sales contract has one and the order is not excluded
                                 if ((decimal)property["SalesPrice"] == decimal.Zero && (decimal)order["SalesContract"]["SalesPrice"] > decimal.Zero && !(bool)order["IRS1099s"]["IsExcluded"])
                                 {
-                                    var warningMessage = string.Format("1099-S Proceeds for {0} for Property {1} is blank.  {2}", ctr["Name"], property["Position"], Resources.ProceedsValidationMessage);
+                                    var warningMessage = string.Format("1099-S Proceeds for {0} for Property {1} is blank.  {2}", contact["Name"], property["Position"], Resources.ProceedsValidationMessage);
                                     warnings.Add(new RecordValidationWarning(seller, "AmountOfProceeds", warningMessage));
                                 }
                             }
@@ -289,11 +289,11 @@ namespace GarroTix.ProceedsTracking.Client
                             if (missingFieldFound)
                             {
                                 var warningMessage = new StringBuilder("Seller associated with Code ");
-                                warningMessage.Append(ctr["Code"]);
+                                warningMessage.Append(contact["Code"]);
                                 warningMessage.Append(" is missing the following information required by the IRS for 1099 reporting purposes: seller ");
                                 warningMessage.Append(string.Join(", ", missingFieldNames.ToArray()));
                                 warningMessage.Append('.');
-                                warnings.Add(new RecordValidationWarning(ctr, "Name", warningMessage.ToString()));
+                                warnings.Add(new RecordValidationWarning(contact, "Name", warningMessage.ToString()));
                             }
 
                             if (!missingSettlementDateReported && order["SettlementDate"] == null)
@@ -304,9 +304,9 @@ namespace GarroTix.ProceedsTracking.Client
 
                             // The legal description is read from the property's CSS1099S item, so
                             // only the first property lacking one is reported.
-                            if (!missingLegalDescriptionReported && string.IsNullOrEmpty(query["LegalDescription"]))
+                            if (!missingLegalDescriptionReported && string.IsNullOrEmpty(css1099S["LegalDescription"]))
                             {
-                                warnings.Add(new RecordValidationWarning(query, "LegalDescription", Resources.LegalDescriptionValidationMessage));
+                                warnings.Add(new RecordValidationWarning(css1099S, "LegalDescription", Resources.LegalDescriptionValidationMessage));
                                 missingLegalDescriptionReported = true;
                             }
                         }

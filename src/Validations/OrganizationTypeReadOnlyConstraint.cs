@@ -27,10 +27,10 @@ namespace GarroTix.ProceedsTracking.Client.Validations
         protected override bool OnCanWrite(ITypeDescriptorContext context, out string reason)
         {
             reason = null;
-            var record = (Payee)context.Instance;
+            var payee = (Payee)context.Instance;
             // OrganizationType can be edited unless the payee's tax ID type is Individual. The
             // instance must be a Payee, or the cast throws.
-            return record.Type != PayeeType.Individual;
+            return payee.Type != PayeeType.Individual;
         }
     }
 }
