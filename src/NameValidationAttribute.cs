@@ -18,20 +18,20 @@ namespace GarroTix.ProceedsTracking.Client
 
         protected override IEnumerable<string> OnValidate(ITypeDescriptorContext context)
         {
-            object value = context.PropertyDescriptor.GetValue(context.Instance);
+            string value = (string)context.PropertyDescriptor.GetValue(context.Instance);
             // An empty or null name is not checked here. Any other value passes only if it
             // contains at least one comma followed directly by a space, so "Doe, John" passes
             // while "Doe,John" and "John Doe" fail.
-            if (value != null && !string.IsNullOrEmpty((string)value))
+            if (value != null && !string.IsNullOrEmpty(value))
             {
                 bool passed = false;
-                if (((string)value).Contains(","))
+                if (value.Contains(","))
                 {
-                    for (int i = 0; i < ((string)value).Length; i++)
+                    for (int i = 0; i < value.Length; i++)
                     {
                         // The length check keeps a trailing comma from indexing past the end of
                         // the string.
-                        if (((string)value)[i] == ',' && i < ((string)value).Length-1 && ((string)value)[i + 1] == ' ')
+                        if (value[i] == ',' && i < value.Length-1 && value[i + 1] == ' ')
                         {
                             passed = true;
                         }

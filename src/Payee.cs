@@ -94,11 +94,9 @@ namespace GarroTix.ProceedsTracking.Client
 				{
 					using (_parentRecord.DisableConstraints())
 					{
-						GarroTix.ProceedsTracking.Client.OrganizationType? org = value as GarroTix.ProceedsTracking.Client.OrganizationType?;
-
 						// Only Corporation marks the record exempt. Every other organization type,
 						// including LLCs and trusts, clears it.
-						if (org == GarroTix.ProceedsTracking.Client.OrganizationType.Corporation)
+						if (value == OrganizationType.Corporation)
 						{
 							_parentRecord.IsExempt = true;
 						}
@@ -260,12 +258,12 @@ namespace GarroTix.ProceedsTracking.Client
 				case "Type":
 					// Without a SellerID, Type can be reset only when it differs from its
 					// Individual default.
-					return _parentRecord.SellerID.HasValue ? false : _type != PayeeType.Individual ? true : false;
+					return !_parentRecord.SellerID.HasValue && _type != PayeeType.Individual;
 
 				case "OrganizationType":
 					// The comparison is against Corporation, not the Individual default set in the
 					// constructor.
-					return _parentRecord.SellerID.HasValue ? false : _organizationType != OrganizationType.Corporation ? true : false;
+					return !_parentRecord.SellerID.HasValue && _organizationType != OrganizationType.Corporation;
 
 				case "NameControl":
 					return _parentRecord.SellerID.HasValue ? GetIsUserEntered(_nameControl, "ProFormNameControl") : true;
@@ -277,7 +275,7 @@ namespace GarroTix.ProceedsTracking.Client
 					return _parentRecord.SellerID.HasValue ? GetIsUserEntered(_name2, "ProFormName2") : true;
 
 				default:
-					return _parentRecord.SellerID.HasValue ? false : true;
+					return !_parentRecord.SellerID.HasValue;
 			}
 		}
 
@@ -299,7 +297,7 @@ namespace GarroTix.ProceedsTracking.Client
 		{
 			// Empty values never count as user entered. A value equal to the tag counts as
 			// unchanged, for example Name "SMITH" with tag "SMITH" returns false.
-			return !string.IsNullOrEmpty(value) && value != ((IRecord)_parentRecord).GetTag(tag) ? true : false;
+			return !string.IsNullOrEmpty(value) && value != ((IRecord)_parentRecord).GetTag(tag);
 		}
 		#endregion
 

@@ -220,7 +220,7 @@ namespace GarroTix.ProceedsTracking.Client
 					return _parentRecord.SellerID.HasValue ? GetIsUserEntered(_foreignAddress, "ProFormForeignAddress") : true;
 
 				default:
-					return _parentRecord.SellerID.HasValue ? false : true;
+					return !_parentRecord.SellerID.HasValue;
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace GarroTix.ProceedsTracking.Client
 
 		private bool GetIsUserEntered(string value, string tag)
 		{
-			return !string.IsNullOrEmpty(value) && value != ((IRecord)_parentRecord).GetTag(tag) ? true : false;
+			return !string.IsNullOrEmpty(value) && value != ((IRecord)_parentRecord).GetTag(tag);
 		}
 
 		#endregion

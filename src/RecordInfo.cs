@@ -65,7 +65,7 @@ namespace GarroTix.ProceedsTracking.Client
                 this._foreignPerson = record.ForeignPerson;
                 // The closing agent is rebuilt as a SecurityIdentifier from its ID, Name and
                 // FullName; null stays null.
-                this._closingAgent = record.ClosingAgent == null ? null : new System.Nullable<SecurityIdentifier>(new SecurityIdentifier(record.ClosingAgent.ID, record.ClosingAgent.Name, record.ClosingAgent.FullName));
+                this._closingAgent = record.ClosingAgent == null ? null : new SecurityIdentifier(record.ClosingAgent.ID, record.ClosingAgent.Name, record.ClosingAgent.FullName);
                 this._correctionStatus = record.CorrectionStatus;
                 this._isExempt = record.IsExempt;
                 this._propertyOrServiceReceived = record.PropertyOrServiceReceived;
