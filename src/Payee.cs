@@ -33,7 +33,7 @@ namespace GarroTix.ProceedsTracking.Client
 		{
 			_parentRecord = parentRecord;
 			_type = PayeeType.Individual;
-			_organizationType = GarroTix.ProceedsTracking.Client.OrganizationType.Individual;
+			_organizationType = OrganizationType.Individual;
 			_name = null;
 			_name2 = null;
 			_nameControl = null;

@@ -34,7 +34,7 @@ namespace GarroTix.ProceedsTracking.Client
             // The proxy binding must be registered before any GetClientProxy call, because each
             // member below obtains its ProceedsManagerServiceClient through it.
             IClientProxyBindings proxyBindings = GetService<IClientProxyBindings>();
-            proxyBindings.Bind<ProceedsManagerService, GarroTix.ProceedsTracking.Client.ProceedsManagerServiceClient>(Constants.ProceedsTrackingEntryGuid, Constants.ProceedsManagerEndpointGuid);
+            proxyBindings.Bind<ProceedsManagerService, ProceedsManagerServiceClient>(Constants.ProceedsTrackingEntryGuid, Constants.ProceedsManagerEndpointGuid);
 
             IExceptionHandlerManager exceptionManager = GetService<IExceptionHandlerManager>();
             // Faults from transmitter and payer validation are routed to a dedicated handler, so
@@ -49,7 +49,7 @@ namespace GarroTix.ProceedsTracking.Client
             return new Record(this);
         }
 
-        IRecord IProceedsManager.NewRecord(GarroTix.Select.Client.Profiles.IProfileInfo profile)
+        IRecord IProceedsManager.NewRecord(IProfileInfo profile)
         {
             AcquireLicense(LicensedProduct.EliminateRiskPowerPackGarroTix);
             return new Record(this, profile);

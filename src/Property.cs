@@ -125,7 +125,7 @@ namespace GarroTix.ProceedsTracking.Client
 		/// </summary>
 		private List<IState> StateAllowedValues()
 		{
-			GarroTix.Select.Client.Enumerations.IEnumManager enumManager = Site.GetService<GarroTix.Select.Client.Enumerations.IEnumManager>();
+			IEnumManager enumManager = Site.GetService<IEnumManager>();
 			return enumManager.GetEnum<IState>().Values.ToList();
 		}
 
